@@ -70,7 +70,7 @@ public class enemy : MonoBehaviour
         if (collisionInfo.gameObject.tag == "wq" && !hitDO)
         {
             float hpDown = collisionInfo.gameObject.GetComponent<Rigidbody>().velocity.magnitude / 5;
-            hpDown += FindUpParent(collisionInfo.transform).gameObject.GetComponent<wq>().atkCount;
+            hpDown += FindUpParent(collisionInfo.transform).gameObject.GetComponent<Weapon>().atkCount;
             GetComponent<HPshow>().hit(hpDown);
             HP -= hpDown;
             if (HP <= 0 && !gameOverDO)
