@@ -255,7 +255,7 @@ public static class Program
             string what = g.GetComponent<Text>() is Text t ? "\"" + t.text + "\""
                 : sprite != null ? "sprite " + sprite.name
                 : source != null && source.isPlaying ? "playing " + source.clip.name : "";
-            Console.WriteLine(FormattableString.Invariant($"{g.name} ({p.x:F1}, {p.y:F1}, {p.z:F1}) {what}"));
+            Console.WriteLine(FormattableString.Invariant($"{g.name} ({p.x:F1}, {p.y:F1}, {p.z:F1}) {what}").TrimEnd());
         }
         foreach (var (rect, image) in Loop.Drawn)
             Console.WriteLine(FormattableString.Invariant($"GUI {image.name} ({rect.x:F0}, {rect.y:F0}, {rect.width:F0}, {rect.height:F0})"));
