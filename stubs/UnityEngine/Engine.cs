@@ -60,7 +60,7 @@ namespace UnityEngine
     public static class Resources
     {
         public static Object Load(string path) => Loop.Assets.TryGetValue(path, out Object asset) ? asset : null;
-        public static Object Load(string path, Type type) => type.IsInstanceOfType(Load(path)) ? Load(path) : null;
+        public static Object Load(string path, Type type) => Load(path) is Object asset && type.IsInstanceOfType(asset) ? asset : null;
     }
 
     public static class Debug
