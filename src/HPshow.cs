@@ -7,6 +7,7 @@ public class HPshow : MonoBehaviour
     GameObject cameraOBJ;
     float HPAll;
     bool bloodPlayDO;
+    int bloodPlayCount;
     [HideInInspector]
     public float HP = 100;
     public Texture2D blood_red;
@@ -29,6 +30,7 @@ public class HPshow : MonoBehaviour
         if (HP > 0)
         {
             bloodPlayDO = true;
+            bloodPlayCount++;
             StartCoroutine(waitBloodPlay());
         }
 
@@ -36,7 +38,8 @@ public class HPshow : MonoBehaviour
     IEnumerator waitBloodPlay()
     {
         yield return new WaitForSeconds(1.5f);
-        bloodPlayDO = false;
+        if (--bloodPlayCount == 0)
+            bloodPlayDO = false;
     }
     private void OnGUI()
     {

@@ -87,7 +87,6 @@ public class gameManageMain : MonoBehaviour
     {
         PlatformControl.Instance.sdkCallBack = mainGoldCallBack;
         PlatformControl.Instance.SDKCallBack(PlatformControl.ADTYPE.REWARDGAMEER);
-        ResetNextRewardTime();
     }
     public void mainGoldCallBack(bool result)
     {
