@@ -38,8 +38,7 @@ public class enemy : MonoBehaviour
     void FixedUpdate()
     {
         Vector3 tuozhi = targetPoint.position- transform.position;
-        Quaternion quat = Quaternion.LookRotation(tuozhi);
-        transform.rotation = quat;
+        transform.rotation = Quaternion.LookRotation(tuozhi);
         transform.position = new Vector3(transform.position.x,transform.position.y,0);
         if (Vector3.Distance(targetPoint.position, transform.position) >= atkDist)
         {
@@ -80,9 +79,7 @@ public class enemy : MonoBehaviour
                 gameOverDO = true;
                 gm.niceHit();
             }
-            ContactPoint contact = collisionInfo.contacts[0];
-            Vector3 pos = contact.point;
-            Instantiate(Resources.Load("FX/FX_hit") as GameObject, pos, Quaternion.identity);
+            Instantiate(Resources.Load("FX/FX_hit") as GameObject, collisionInfo.contacts[0].point, Quaternion.identity);
             hitDO = true;
             StartCoroutine(waitHitDO());
         }
