@@ -48,12 +48,12 @@ public class HPshow : MonoBehaviour
             Vector3 posi = new Vector3(transform.position.x, transform.position.y + 0.8f, transform.position.z);
             Vector2 v1 = cameraOBJ.GetComponent<Camera>().WorldToScreenPoint(posi);
             v1 = new Vector2(v1.x, Screen.height - v1.y);
-            float team = HPAll / 4;
-            if (team < 100)
+            float baseLength = HPAll / 4;
+            if (baseLength < 100)
             {
-                team = 100;
+                baseLength = 100;
             }
-            float length = Screen.width * team / 1280;
+            float length = Screen.width * baseLength / 1280;
             float width = length / 10;
             if (HP < 0)
             {
